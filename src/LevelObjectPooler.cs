@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds one pool for each crate and plank variant used by ObstacleSpawner.
+/// </summary>
+public class LevelObjectPooler : MonoBehaviour
+{
+    public ObjectPooler crate1OP;
+    public ObjectPooler crate2OP;
+    public ObjectPooler crate3OP;
+    public ObjectPooler woodPlank1OP;
+    public ObjectPooler woodPlank2OP;
+    public ObjectPooler woodPlank3OP;
+}

@@ -26,6 +26,11 @@ public class MenuMusicController : MonoBehaviour
     public AudioClip coin2;
     #endregion Audio clips
 
+    void Start()
+    {
+        InitMusic();
+    }
+
     /// <summary>
     /// Starts silent and fades in only when music is enabled.
     /// </summary>

@@ -118,10 +118,9 @@ public class Explosion : MonoBehaviour {
 
             if (body != null) {
 
-                // Dividing the shared force variable compounds: every later body in this loop, and
-                // each layer 8 body after the first, gets the already reduced force.
-                if (body.gameObject.layer == 8) force /= 2.2f;
-                AddExplosionForce(body, force, radius, upliftModifer);
+                // Only a body on layer 8 gets the force divided by 2.2; the shared force is kept
+                // whole for the other bodies.
+                AddExplosionForce(body, body.gameObject.layer == 8 ? force / 2.2f : force, radius, upliftModifer);
 
             } else if (hits[i].gameObject.layer == 17) { //Zombie
 

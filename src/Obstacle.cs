@@ -101,6 +101,7 @@ public class Obstacle : MonoBehaviour
     public void ResetCrate()
     {
         destroyedCratePartsCount = 0;
+        isDestroyed = false;
         gameObject.transform.rotation = Quaternion.identity;
         for (int i = 0; i < cratePartsCount; i++)
         {

@@ -42,7 +42,10 @@ namespace UnityEngine
         }
     }
 
-    public class Collider2D : Behaviour { }
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+    }
 
     public class BoxCollider2D : Collider2D { }
 

@@ -65,7 +65,8 @@ public class SaveTests : GameTest
         PlayerPrefsX.SetBool("gameFinished", true);
         PlayerPrefs.SetInt("tutorialStep3", 1);
         PlayerPrefsX.SetBool("showIntro", false);
-        var old = new UnlockedUpdateLevels { miniCooper = new[] { 1 }, dodge = new[] { 2 }, porshce = new[] { 3 }, mercedes = new[] { 4 } };
+        int[] Levels(int first) => new[] { first, 0, 0, 0, 0, 0, 0, 0 };
+        var old = new UnlockedUpdateLevels { miniCooper = Levels(1), dodge = Levels(2), porshce = Levels(3), mercedes = Levels(4) };
         using (FileStream file = File.Create(Application.persistentDataPath + "/unlockedUpdates.data"))
             new BinaryFormatter().Serialize(file, old);
 

@@ -151,6 +151,7 @@ public static class Scenes
     {
         var o = new GameObject(name) { layer = layer };
         o.transform.parent = parent;
+        o.transform.localPosition = new Vector3();
         return o;
     }
 

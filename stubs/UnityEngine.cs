@@ -61,9 +61,11 @@ namespace UnityEngine
             SceneManager.Advance();
         }
 
-        /// <summary>Runs Awake on behaviours of active objects that have not had it.</summary>
+        /// <summary>Runs Awake on behaviours of active objects that have not had it; while a scene is
+        /// being built nothing wakes, so its fields are set first, as a scene file sets them.</summary>
         internal static void WakeAll()
         {
+            if (building != null) return;
             foreach (MonoBehaviour b in Behaviours())
                 if (!b.awoken && b.gameObject.activeInHierarchy) { b.awoken = true; b.Call("Awake"); }
         }
@@ -99,7 +101,7 @@ namespace UnityEngine
                     field.SetValue(pair.Value, value);
                 }
             }
-            if (Engine.building == null) Engine.WakeAll();
+            Engine.WakeAll();
             return copy;
         }
 
@@ -144,7 +146,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component, new()
         {
             T component = Add(new T());
-            if (Engine.building == null) Engine.WakeAll();
+            Engine.WakeAll();
             return component;
         }
 
@@ -167,7 +169,7 @@ namespace UnityEngine
             if (activeSelf == value) return;
             activeSelf = value;
             if (!value) foreach (MonoBehaviour b in Hierarchy().SelectMany(o => o.components.OfType<MonoBehaviour>())) b.StopAllCoroutines();
-            else if (Engine.building == null) Engine.WakeAll();
+            else Engine.WakeAll();
         }
 
         public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.FirstOrDefault(o => o.tag == tag && o.activeInHierarchy);

@@ -130,7 +130,7 @@ public class FlowTests : GameTest
         music.PlayCreateBreakSound();
         music.PlayCoinSound();
         string[] clips = { "buttonClick", "shot", "zombieRoar", "zombieDeath", "zombieSplat", "explosion", "crateBreak", "coin" };
-        Assert.Equal(clips, Array.ConvertAll(OneShots(), line => line.Split(' ')[1].TrimEnd('1', '2', '3')));
+        Assert.Equal(clips, OneShots());
     }
 
     [Fact]
@@ -151,7 +151,7 @@ public class FlowTests : GameTest
         music.StopBackgroundMusic();
         Engine.RunFrames(20);
 
-        Assert.Equal(new[] { "buttonClick", "drill", "katching", "coin" }, Array.ConvertAll(OneShots(), line => line.Split(' ')[1].TrimEnd('1', '2')));
+        Assert.Equal(new[] { "buttonClick", "drill", "katching", "coin" }, OneShots());
         Assert.False(music.musicSource.isPlaying);
     }
 }

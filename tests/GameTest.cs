@@ -37,5 +37,7 @@ public abstract class GameTest
 
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
-    protected string[] OneShots() => output.ToString().Split('\n').Where(l => l.StartsWith("AudioSource.PlayOneShot")).ToArray();
+    /// <summary>The clips played as one-shots so far, without their variant number (coin1 gives coin).</summary>
+    protected string[] OneShots() => output.ToString().Split('\n').Where(l => l.StartsWith("AudioSource.PlayOneShot"))
+        .Select(l => l.Split(' ')[1].TrimEnd('1', '2', '3')).ToArray();
 }

@@ -46,7 +46,7 @@ public class LevelTests : GameTest
         Hit(barrel.gameObject, shot);
         Hit(barrel.gameObject, shot);
 
-        Assert.Equal(new[] { "explosion", "zombieDeath" }, OneShots().Select(l => l.Split(' ')[1].TrimEnd('1', '2')));
+        Assert.Equal(new[] { "explosion", "zombieDeath" }, OneShots());
         var crateBody = crate.GetComponent<Rigidbody2D>();
         Assert.True(car.velocity.x > 0 && crateBody.velocity.x < 0);
         Assert.Equal(2.2f, crateBody.velocity.magnitude * crateBody.mass / (car.velocity.magnitude * car.mass), 3);

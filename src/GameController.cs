@@ -50,6 +50,7 @@ public class GameController : MonoBehaviour {
             if (PlayerPrefs.HasKey("playerMoney")) {
 
                 CoinManager.coins = PlayerPrefs.GetInt("playerMoney");
+                CoinManager.SaveCoins();
             }
 
 
@@ -87,7 +88,7 @@ public class GameController : MonoBehaviour {
                 // The binder limits deserialization to UnlockedUpdateLevels and int arrays, and
                 // throws on any other type name.
                 binaryFormatter.Binder          = new UnlockedUpdateLevelsBinder();
-                FileStream file                 = File.Open(Application.persistentDataPath + "/unlockedUpdates.data", FileMode.Open);
+                using FileStream file           = File.Open(Application.persistentDataPath + "/unlockedUpdates.data", FileMode.Open);
 
                 UnlockedUpdateLevels unlockedUpdateLevels = new UnlockedUpdateLevels();
                 unlockedUpdateLevels = binaryFormatter.Deserialize(file) as UnlockedUpdateLevels;

@@ -34,7 +34,7 @@ public class Obstacle : MonoBehaviour
         for(int i = 0; i < obstacleParts.Length; i++)
         {
             cratePartsPosition[i] = obstacleParts[i].transform.localPosition;
-            cratePartsRotation[i] = obstacleParts[i].transform.rotation;
+            cratePartsRotation[i] = obstacleParts[i].transform.localRotation;
         }
         // Overrides the inspector value, so each crate breaks at a random impact speed between 3
         // and 7.
@@ -105,7 +105,7 @@ public class Obstacle : MonoBehaviour
         gameObject.transform.rotation = Quaternion.identity;
         for (int i = 0; i < cratePartsCount; i++)
         {
-            obstacleParts[i].transform.rotation = cratePartsRotation[i];
+            obstacleParts[i].transform.localRotation = cratePartsRotation[i];
             obstacleParts[i].transform.localPosition = cratePartsPosition[i];
         }
         boxColl2D.enabled = true;

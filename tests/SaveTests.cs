@@ -73,6 +73,7 @@ public class SaveTests : GameTest
         Boot();
 
         Assert.Equal((2, 3, 1, 777), (GameData.GetActualLevelId(), GameData.GetActualSectionId(), GameData.GetActualCarIndex(), CoinManager.coins));
+        Assert.Equal(777, PlayerPrefs.GetInt("coins"));
         Assert.True(GameData.IsGameFinished());
         Assert.False(GameData.ShowOutro() || GameData.ShowIntro() || GameData.showTutorial);
         for (int car = 0; car < 4; car++) Assert.Equal(car + 1, GameData.GetCarUpgradeLevel(car, 0));

@@ -8,7 +8,7 @@ using Xunit;
 public class FlowTests : GameTest
 {
     [Fact]
-    public void J3_SplashFadesTheLogoInAndOutThenOpensTheMenu()
+    public void SplashFadesTheLogoInAndOutThenOpensTheMenu()
     {
         Load("splash");
         var logo = Find<Image>("Logo");
@@ -31,7 +31,7 @@ public class FlowTests : GameTest
     [Theory]
     [InlineData("lvl_1_1", SceneController.LoadingScene.MenuToGame, "menuToGameLoadingScene")]
     [InlineData("menu", SceneController.LoadingScene.GameToMenu, "gameToMenuLoadingScene")]
-    public void J4_LoadingSceneShowsProgressThenActivatesTheTarget(string target, SceneController.LoadingScene loadingScene, string loadingSceneName)
+    public void LoadingSceneShowsProgressThenActivatesTheTarget(string target, SceneController.LoadingScene loadingScene, string loadingSceneName)
     {
         SceneController.LoadScene(target, loadingScene);
         Engine.RunFrames(2);
@@ -49,7 +49,7 @@ public class FlowTests : GameTest
     }
 
     [Fact]
-    public void J4_AdditiveLoaderAddsTheTargetAndUnloadsTheLoadingScene()
+    public void AdditiveLoaderAddsTheTargetAndUnloadsTheLoadingScene()
     {
         SceneController.LoadScene("menu", SceneController.LoadingScene.GameToMenu);
         Engine.RunFrame();
@@ -63,7 +63,7 @@ public class FlowTests : GameTest
     }
 
     [Fact]
-    public void J5_PlayOpensTheSavedLevelAndReturnsToTheMenu()
+    public void PlayOpensTheSavedLevelAndReturnsToTheMenu()
     {
         PlayerPrefs.SetInt("actualStageId", 2);
         PlayerPrefs.SetInt("actualSectionId", 3);
@@ -78,7 +78,7 @@ public class FlowTests : GameTest
     }
 
     [Fact]
-    public void J8_MusicAndSoundsSwitchedOffAreSavedAndHonoured()
+    public void MusicAndSoundsSwitchedOffAreSavedAndHonoured()
     {
         GameData.EnableMusic(false);
         GameData.EnableSounds(false);
@@ -98,7 +98,7 @@ public class FlowTests : GameTest
     }
 
     [Fact]
-    public void J10_EachLevelFadesInItsOwnLoopAndPlaysItsEffects()
+    public void EachLevelFadesInItsOwnLoopAndPlaysItsEffects()
     {
         GameData.EnableMusic(true);
         GameData.EnableSounds(true);
@@ -134,7 +134,7 @@ public class FlowTests : GameTest
     }
 
     [Fact]
-    public void J11_MenuMusicFadesInAndOutAndPlaysItsEffects()
+    public void MenuMusicFadesInAndOutAndPlaysItsEffects()
     {
         GameData.EnableMusic(true);
         GameData.EnableSounds(true);

@@ -12,7 +12,7 @@ public class LevelTests : GameTest
         target.SendMessage("OnCollisionEnter2D", new Collision2D { relativeVelocity = new Vector2(speed, 0), gameObject = by });
 
     [Fact]
-    public void J12_ShakeRotatesTheMainCameraAndReturnsItToRest()
+    public void ShakeRotatesTheMainCameraAndReturnsItToRest()
     {
         Load("lvl_1_1");
         CameraShake shake = Find<LevelController>("LevelController").cameraShake;
@@ -26,7 +26,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J13_ShotBarrelBlowsOncePushingTheCarLessAndKillingTheZombie()
+    public void ShotBarrelBlowsOncePushingTheCarLessAndKillingTheZombie()
     {
         GameData.EnableSounds(true);
         Load("lvl_1_1");
@@ -61,7 +61,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J14_CrateBreaksIntoPartsAndIsReassembledIntoItsPool()
+    public void CrateBreaksIntoPartsAndIsReassembledIntoItsPool()
     {
         Load("lvl_1_1");
         ObjectPooler pool = Pooler.crate1OP;
@@ -95,7 +95,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J15_CarEntryPutsPooledObstaclesAtTheMarkersOnce()
+    public void CarEntryPutsPooledObstaclesAtTheMarkersOnce()
     {
         Load("lvl_1_1");
         var spawner = Find<ObstacleSpawner>("ObstacleSpawner");
@@ -115,7 +115,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J15_PoolThatCannotGrowRunsOutAndOneThatCanGrows()
+    public void PoolThatCannotGrowRunsOutAndOneThatCanGrows()
     {
         Load("lvl_1_1");
         for (int i = 0; i < 2; i++)
@@ -131,7 +131,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J16_CollectorSwitchesOffObstaclesAndZombiesNotTheCar()
+    public void CollectorSwitchesOffObstaclesAndZombiesNotTheCar()
     {
         Load("lvl_1_1");
         GameObject collector = GameObject.Find("ObjectCollector"), crate = Pooler.crate3OP.GetObject();
@@ -147,7 +147,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J17_BackdropTilesWrapAsTheCarDrivesRightAndLeft()
+    public void BackdropTilesWrapAsTheCarDrivesRightAndLeft()
     {
         Load("lvl_1_1");
         Transform[] tiles = Find<Parallax>("Parallax").layers;
@@ -165,7 +165,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J18_LevelLabelsShowTheLanguageTexts()
+    public void LevelLabelsShowTheLanguageTexts()
     {
         Load("splash");
         Load("lvl_1_1");

@@ -8,7 +8,7 @@ using Xunit;
 public class SaveTests : GameTest
 {
     [Fact]
-    public void J1_BootLoadsTheSaveOfAnEarlierRun()
+    public void BootLoadsTheSaveOfAnEarlierRun()
     {
         PlayerPrefs.SetInt("isFirstStart", 0);
         PlayerPrefs.SetInt("coins", 321);
@@ -42,7 +42,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void J1_FirstStartWithNoCoinsAndTheTutorialGetsTheBonus()
+    public void FirstStartWithNoCoinsAndTheTutorialGetsTheBonus()
     {
         PlayerPrefs.SetInt("coins", 0);
         PlayerPrefsX.SetBool("showTutorial", true);
@@ -56,7 +56,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void J2_OldSaveIsImportedOnceInTheCarOrder()
+    public void OldSaveIsImportedOnceInTheCarOrder()
     {
         PlayerPrefs.SetInt("actualLevel", 2);
         PlayerPrefs.SetInt("actualSection", 3);
@@ -84,7 +84,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void J2_OldUpgradeFileNamingAnotherTypeIsRefused()
+    public void OldUpgradeFileNamingAnotherTypeIsRefused()
     {
         using (FileStream file = File.Create(Application.persistentDataPath + "/unlockedUpdates.data"))
             new BinaryFormatter().Serialize(file, new List<int> { 1 });
@@ -93,7 +93,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void J6_CoinsBuyAtTheBalanceAndAreSaved()
+    public void CoinsBuyAtTheBalanceAndAreSaved()
     {
         CoinManager.coins = 100;
         Assert.True(CoinManager.IsEnoughtCoinsToBuy(100));
@@ -108,7 +108,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void J7_UpgradesUpToTheMaximumCarsUnlockAndAreSaved()
+    public void UpgradesUpToTheMaximumCarsUnlockAndAreSaved()
     {
         int wheel = (int)GameData.CarUpgrades.Wheel;
         GameData.ResetUpdateLevels();
@@ -135,7 +135,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void J9_ProgressAndBestResultsOfTheLastSectionAreSaved()
+    public void ProgressAndBestResultsOfTheLastSectionAreSaved()
     {
         GameData.SetActualLevelId(4);
         GameData.SetActualSectionId(3);

@@ -90,8 +90,7 @@ public class GameController : MonoBehaviour {
                 binaryFormatter.Binder          = new UnlockedUpdateLevelsBinder();
                 using FileStream file           = File.Open(Application.persistentDataPath + "/unlockedUpdates.data", FileMode.Open);
 
-                UnlockedUpdateLevels unlockedUpdateLevels = new UnlockedUpdateLevels();
-                unlockedUpdateLevels = binaryFormatter.Deserialize(file) as UnlockedUpdateLevels;
+                UnlockedUpdateLevels unlockedUpdateLevels = binaryFormatter.Deserialize(file) as UnlockedUpdateLevels;
 
                 // Indices follow the car order 0 mini, 1 dodge, 2 porsche, 3 mercedes, which
                 // differs from the field order in the class.

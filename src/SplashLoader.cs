@@ -23,7 +23,6 @@ public class SplashLoader : MonoBehaviour
 
     private void StartDallefenLogoAnimation()
     {
-        Vector3 actInlLogoScale = dallefenLogoRT.localScale;        
         Color inlLogoColor = dallefenLogoImg.color;
 
         // Timeline: after 2 s the logo scales to one and fades in over 1 s; at 5 s it fades out

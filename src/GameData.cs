@@ -647,9 +647,9 @@ public class GameData {
     /// </summary>
     public static int GetUpgradePrice(int carIdx, int updateIdx) {
 
-        int price                       = GetCarUpgradeLevel(carIdx, updateIdx);
+        int level                       = GetCarUpgradeLevel(carIdx, updateIdx);
 
-        return carUpdateData[carIdx].updatePrices[updateIdx][price];
+        return carUpdateData[carIdx].updatePrices[updateIdx][level];
     }
 
     public static CarUpdateData GetCarUpdate (int carIdx) {

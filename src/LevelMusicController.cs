@@ -207,7 +207,7 @@ public class LevelMusicController : MonoBehaviour
         soundSource.PlayOneShot(explosion, SoundVolume() + 2.0f);
     }
 
-    public void PlayCreateBreakSound()
+    public void PlayCrateBreakSound()
     {
         if (!GameData.IsSoundsEnabled())
         {

@@ -70,15 +70,15 @@ public class Obstacle : MonoBehaviour
     public void Destroy()
     {
         isDestroyed = true;
-        levelController.musicController.PlayCreateBreakSound();
-        Vector2 carVelocity = rb2D.velocity;
+        levelController.musicController.PlayCrateBreakSound();
+        Vector2 crateVelocity = rb2D.velocity;
         spriteRenderer.enabled = false;
         rb2D.bodyType = RigidbodyType2D.Static;
         boxColl2D.enabled = false;
         for (int i = 0; i < cratePartsCount; i++)
         {
             obstacleParts[i].gameObject.SetActive(true);
-            obstacleParts[i].AddForce(carVelocity);
+            obstacleParts[i].AddForce(crateVelocity);
         }
     }
 

@@ -23,20 +23,20 @@ public class SplashLoader : MonoBehaviour
 
     private void StartDallefenLogoAnimation()
     {
-        Color inlLogoColor = dallefenLogoImg.color;
+        Color logoColor = dallefenLogoImg.color;
 
         // Timeline: after 2 s the logo scales to one and fades in over 1 s; at 5 s it fades out
         // over 1 s, and the menu loads at about 6 s.
         LeanTween.scale(dallefenLogoRT, Vector3.one, 1.5f).setDelay(2.0f);
         LeanTween.value(0, 1, 1).setOnUpdate((float a) =>
         {
-            inlLogoColor.a = a;
-            dallefenLogoImg.color = inlLogoColor;
+            logoColor.a = a;
+            dallefenLogoImg.color = logoColor;
         }).setDelay(2.0f);
         LeanTween.value(1, 0, 1).setOnUpdate((float a) =>
         {
-            inlLogoColor.a = a;
-            dallefenLogoImg.color = inlLogoColor;
+            logoColor.a = a;
+            dallefenLogoImg.color = logoColor;
         }).setOnComplete(() =>
         {
             LoadMainMenu();

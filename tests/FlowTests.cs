@@ -127,7 +127,7 @@ public class FlowTests : GameTest
         music.PlayZombieDeathSound();
         music.PlayZombieSplatSound();
         music.PlayExplosionSound();
-        music.PlayCreateBreakSound();
+        music.PlayCrateBreakSound();
         music.PlayCoinSound();
         string[] clips = { "buttonClick", "shot", "zombieRoar", "zombieDeath", "zombieSplat", "explosion", "crateBreak", "coin" };
         Assert.Equal(clips, OneShots());

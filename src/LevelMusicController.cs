@@ -220,15 +220,15 @@ public class LevelMusicController : MonoBehaviour
         if (rnd < 33)
         {
             // The volume scale here is 0.7 to 1.2.
-            soundSource.PlayOneShot(crateBreak1, SoundVolume() + -0.1f);
+            soundSource.PlayOneShot(crateBreak1, SoundVolume() - 0.1f);
         }
         else if (rnd < 66)
         {
-            soundSource.PlayOneShot(crateBreak2, SoundVolume() + -0.1f);
+            soundSource.PlayOneShot(crateBreak2, SoundVolume() - 0.1f);
         }
         else if (rnd < 100)
         {
-            soundSource.PlayOneShot(crateBreak3, SoundVolume() + -0.1f);
+            soundSource.PlayOneShot(crateBreak3, SoundVolume() - 0.1f);
         }
     }
 

@@ -98,8 +98,6 @@ public class GameController : MonoBehaviour {
                 GameData.SetUpgradeLevels(1, unlockedUpdateLevels.dodge);
                 GameData.SetUpgradeLevels(2, unlockedUpdateLevels.porshce);
                 GameData.SetUpgradeLevels(3, unlockedUpdateLevels.mercedes);
-
-                file.Close();
             }
 
 
